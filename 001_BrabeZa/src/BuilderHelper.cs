@@ -105,6 +105,9 @@ namespace BrabeZa
         CloseFolder = 11,
         ChannelDispatcher = 8,
         WorkSpace = 13,
-        Event = 17
+        Event = 17,
+        ServiceDesc = 1,
+        Contract = 3,
+        DispatchRuntime = 13
     }
 }

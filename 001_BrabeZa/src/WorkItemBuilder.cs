@@ -17,7 +17,7 @@ namespace BrabeZa
     /// across calls, so one WorkItem's build can affect what a later build shows until they are
     /// cleared.
     /// </summary>
-    public static class WorkItemBuilder
+    public static partial class WorkItemBuilder
     {
         /// <summary>
         /// When true, the caches record every key already shown, and a key that an ancestor

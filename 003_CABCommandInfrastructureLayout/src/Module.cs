@@ -5,6 +5,8 @@ using CABCommand.Infrastructure.Library.UI;
 
 namespace CABCommand.Infrastructure.Layout {
   public partial class Module : ModuleInit {
+    private WorkItem _rootWorkItem;
+
     public Module(WorkItem rootWorkItem) {
       _rootWorkItem = rootWorkItem;
     }

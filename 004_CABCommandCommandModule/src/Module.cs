@@ -13,6 +13,8 @@ namespace CABCommand.CommandModule
     /// </summary>
     public partial class Module : ModuleInit
     {
+        private WorkItem _rootWorkItem;
+
         /// <summary>
         /// The root work item is injected by ObjectBuilder through the service dependency
         /// attribute, so the module keeps a reference for Load.

@@ -14,7 +14,7 @@ namespace BrabeZa
     /// tagged with that entry's object, so a selected node always leads back to the object it
     /// shows.
     /// </summary>
-    public static class WorkItemBuilder
+    public static partial class WorkItemBuilder
     {
         public static void BuildWorkItems(this TreeNode root, WorkItem wi)
         {

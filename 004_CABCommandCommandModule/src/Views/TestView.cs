@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace CABCommand.CommandModule.Views
+{
+    public class TestView : UserControl
+    {
+    }
+}

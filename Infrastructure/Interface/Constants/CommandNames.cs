@@ -1,0 +1,6 @@
+namespace CABCommand.Infrastructure.Interface.Constants
+{
+    public class CommandNames
+    {
+    }
+}
