@@ -1,5 +1,7 @@
 using System.Windows.Forms;
 using CABCommand.Infrastructure.Interface;
+using CABCommand.Infrastructure.Interface.Constants;
+using Microsoft.Practices.CompositeUI.EventBroker;
 
 namespace CABCommand.Infrastructure.Layout {
   /// <summary>
@@ -16,6 +18,7 @@ namespace CABCommand.Infrastructure.Layout {
     /// <summary>
     /// Shows the event's string in the view's status label.
     /// </summary>
+    [EventSubscription(EventTopicNames.StatusUpdate, ThreadOption.UserInterface)]
     public void StatusUpdateHandler(object sender, EventArgs<string> e) {
       View.SetStatusLabel(e.Data);
     }

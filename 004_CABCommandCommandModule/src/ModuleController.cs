@@ -4,6 +4,7 @@ using System;
 using System.Windows.Forms;
 using CABCommand.CommandModule.Views;
 using CABCommand.Infrastructure.Interface;
+using Microsoft.Practices.CompositeUI.Commands;
 
 #endregion
 
@@ -57,6 +58,7 @@ namespace CABCommand.CommandModule
             ShowViewInWorkspace<TestView>("LeftWorkspace");
         }
 
+        [CommandHandler("TestCommand")]
         public void TestCommandH(object sender, EventArgs e)
         {
             MessageBox.Show("test");

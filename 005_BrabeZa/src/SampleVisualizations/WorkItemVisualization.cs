@@ -209,6 +209,7 @@ namespace SampleVisualizations
                 WorkItemTreeNode node = GetTreeNode(wi.Parent) ;
                 if (node != null) node.WorkItems.Nodes.Add(newnode);
             }
+            newnode.Init();
         }
 
         void Update(WorkItem wi, bool FullUpDate)
