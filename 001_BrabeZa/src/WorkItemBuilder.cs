@@ -446,48 +446,39 @@ namespace BrabeZa
         }
 
         /// <summary>
-        /// Each cache is emptied just before its own category is built, so only entries from this
-        /// WorkItem's build and anything below it count as already shown.
+        /// The caches are kept across builds, so an entry that an ancestor WorkItem node already
+        /// shows is skipped here; only Clear() forgets them.
         /// </summary>
         public static void BuildTree(this WorkItemTreeNode root)
         {
             WorkItem wi = root.WorkItem;
 
-            UIEx.Clear();
             root.UIExtensionSites.Nodes.Clear();
             BuildUIExtensionSites(root.UIExtensionSites, wi, root);
 
-            Events.Clear();
             root.Events.Nodes.Clear();
             BuildEventTopics(root.Events, wi, root);
 
-            Items.Clear();
             root.Items.Nodes.Clear();
             BuildItems(root.Items, wi, root);
 
-            SmartParts.Clear();
             root.SmartParts.Nodes.Clear();
             BuildSmartParts(root.SmartParts, wi, root);
 
-            WorkItems.Clear();
             root.WorkItems.Nodes.Clear();
-            // Child WorkItem nodes are created here, before the Commands, Workspaces, Services and
-            // States caches are cleared below.
+            // Child WorkItem nodes are built here, before this node's Commands, Workspaces,
+            // Services and States.
             BuildWorkItems(root.WorkItems, wi, root);
 
-            Commands.Clear();
             root.Commands.Nodes.Clear();
             BuildCommands(root.Commands, wi, root);
 
-            Workspaces.Clear();
             root.WorkSpaces.Nodes.Clear();
             BuildWorkSpaces(root.WorkSpaces, wi, root);
 
-            Services.Clear();
             root.Services.Nodes.Clear();
             BuildServices(root.Services, wi, root);
 
-            States.Clear();
             root.States.Nodes.Clear();
             BuildStates(root.States, wi, root);
         }
