@@ -18,8 +18,6 @@ namespace Microsoft.Practices.ObjectBuilder
     {
         public object BuildUp(Builder builder, WorkItem workItem, Type typeToBuild, object existing)
         {
-            if (existing != null)
-                return existing;
             ConstructorPolicy policy = builder.Policies.Get<ConstructorPolicy>(typeToBuild);
             if (policy == null)
             {
@@ -45,7 +43,7 @@ namespace Microsoft.Practices.ObjectBuilder
                 if (property.IsDefined(typeof(ServiceDependencyAttribute), true))
                     property.SetValue(existing, Builder.Resolve(workItem, property.PropertyType), null);
                 else if (property.IsDefined(typeof(CreateNewAttribute), true))
-                    property.SetValue(existing, builder.BuildUp(workItem, property.PropertyType, null), null);
+                    property.SetValue(existing, builder.BuildUp(workItem, property.PropertyType), null);
             }
             return existing;
         }

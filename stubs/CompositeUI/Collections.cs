@@ -64,7 +64,7 @@ namespace Microsoft.Practices.CompositeUI.Collections
         /// </summary>
         public TItem AddNew(Type typeToBuild)
         {
-            TItem item = (TItem)workItem.Builder.BuildUp(workItem, typeToBuild, null);
+            TItem item = (TItem)workItem.Builder.BuildUp(workItem, typeToBuild);
             Add(item, Guid.NewGuid().ToString());
             return item;
         }

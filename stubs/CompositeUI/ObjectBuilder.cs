@@ -101,13 +101,14 @@ namespace Microsoft.Practices.ObjectBuilder
         public PolicyList Policies { get; private set; }
 
         /// <summary>
-        /// Builds typeToBuild for workItem, or finishes building existing, one stage after another.
+        /// Builds typeToBuild for workItem, one stage after another.
         /// </summary>
-        public object BuildUp(WorkItem workItem, Type typeToBuild, object existing)
+        public object BuildUp(WorkItem workItem, Type typeToBuild)
         {
+            object built = null;
             foreach (IBuilderStrategy strategy in Strategies.MakeStrategyChain())
-                existing = strategy.BuildUp(this, workItem, typeToBuild, existing);
-            return existing;
+                built = strategy.BuildUp(this, workItem, typeToBuild, built);
+            return built;
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace Microsoft.Practices.CompositeUI.WinForms
             {
                 Assembly assembly = Assembly.LoadFrom(Path.Combine(folder, (string)module.Attribute("AssemblyFile")));
                 Type moduleType = Array.Find(assembly.GetTypes(), t => typeof(ModuleInit).IsAssignableFrom(t));
-                ((ModuleInit)RootWorkItem.Builder.BuildUp(RootWorkItem, moduleType, null)).Load();
+                ((ModuleInit)RootWorkItem.Builder.BuildUp(RootWorkItem, moduleType)).Load();
             }
 
             string visualizations = ConfigurationManager.AppSettings["Visualizations"];
