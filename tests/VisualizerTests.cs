@@ -88,6 +88,11 @@ namespace CABCommand.Tests
                 child.Init();
                 Assert.Same(child, child.Events.Parent);
                 Assert.Equal(new[] { "StatusUpdate" }, Texts(child.Events));
+                // A full update rebuilds the root, whose WorkItems category is already attached.
+                WorkItemTreeNode root = RootNode();
+                root.Update(true);
+                Assert.Same(root, root.WorkItems.Parent);
+                Assert.Single(root.WorkItems.Nodes);
             }
         }
 

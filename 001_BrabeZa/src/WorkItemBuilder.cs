@@ -142,8 +142,9 @@ namespace BrabeZa
 
                 WorkItemTreeNode childWI = new WorkItemTreeNode(w.Value);
                 // Nodes were just cleared, so a count of zero means this is the first child; the
-                // category node is attached only then, and an empty collection adds nothing.
-                if (root.Nodes.Count == 0)
+                // category node is attached then, unless an earlier build attached it, and an
+                // empty collection adds nothing.
+                if (root.Nodes.Count == 0 && !wiNode.Nodes.Contains(root))
                     wiNode.Nodes.Add(root);
                 // The child node is placed in the tree before Init runs, so its Parent chain
                 // already exists at that point.
