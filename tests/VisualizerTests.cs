@@ -72,7 +72,9 @@ namespace CABCommand.Tests
                 TreeNode view = Find(child, "SmartParts", "TestView");
                 tree.SelectedNode = view;
                 Assert.Same(view.Tag, grid.SelectedObject);
-                Assert.Same(view.Tag, Visualizer("gbView").Controls.Cast<Control>().Single());
+                // The preview is a picture; the part itself stays in its workspace.
+                Assert.Same(app.RootWorkItem.Workspaces["LeftWorkspace"], ((Control)view.Tag).Parent);
+                Assert.IsType<PictureBox>(Visualizer("gbView").Controls.Cast<Control>().Single());
             }
         }
 

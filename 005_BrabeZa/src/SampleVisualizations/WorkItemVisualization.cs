@@ -233,9 +233,11 @@ namespace SampleVisualizations
                 if (e.Node.Tag is Control)
                 {
                     Control ctl = e.Node.Tag as Control;
-                    // Adding the control to gbView takes it out of its current parent, so the live
-                    // part moves into the preview; clearing first keeps a single preview.
-                    gbView.Controls.Clear(); gbView.Controls.Add(ctl);ctl.Focus();
+                    // The preview is a picture of the control, so the live part stays in its own
+                    // parent; clearing first keeps a single preview.
+                    Bitmap picture = new Bitmap(System.Math.Max(ctl.Width, 1), System.Math.Max(ctl.Height, 1));
+                    ctl.DrawToBitmap(picture, new Rectangle(Point.Empty, picture.Size));
+                    gbView.Controls.Clear(); gbView.Controls.Add(new PictureBox { Image = picture, Dock = DockStyle.Fill, SizeMode = PictureBoxSizeMode.Zoom });
                 }
                 propertyGrid1.SelectedObject = e.Node.Tag;
             }
