@@ -276,8 +276,9 @@ namespace BrabeZa
                 for (int i = 0; i < arrDel.Length; i++)
                 {
                     Delegate d = arrDel[i];
-                    // Text is target type and method name, for example "ShellController - OnSave".
-                    string keyName = d.Target.GetType().Name + " - " + d.Method.Name;
+                    // Text is target type and method name, for example "ShellController - OnSave";
+                    // a static method has no target, so its declaring type is shown.
+                    string keyName = (d.Target != null ? d.Target.GetType() : d.Method.DeclaringType).Name + " - " + d.Method.Name;
 
                     cmdh.Nodes.Add(keyName).Tag = d;
                 }
@@ -420,8 +421,9 @@ namespace BrabeZa
                 }
                 if (IsSingleParent && !States.ContainsKey(key.ToString()))
                     States.Add(key.ToString(), wi.State[key.ToString()]);
-                // The node text is the value's type name, not the key.
-                TreeNode tvNode = root.Nodes.Add(wi.State[key.ToString()].GetType().Name);
+                // The node text is the value's type name; the node's name is the key, which the
+                // ancestor search compares.
+                TreeNode tvNode = root.Nodes.Add(key.ToString(), wi.State[key.ToString()].GetType().Name);
                 tvNode.Tag = wi.State[key.ToString()];
             }
             if (root.Nodes.Count > 0 && !wiNode.Nodes.Contains(root))
@@ -437,7 +439,7 @@ namespace BrabeZa
                 {
                     foreach (TreeNode u in child.States.Nodes)
                     {
-                        if (u.Text == cmdKey)
+                        if (u.Name == cmdKey)
                             return true;
                     }
                     return SearchUpStates(child, cmdKey);
