@@ -234,10 +234,11 @@ namespace SampleVisualizations
                 {
                     Control ctl = e.Node.Tag as Control;
                     // The preview is a picture of the control, so the live part stays in its own
-                    // parent; clearing first keeps a single preview.
+                    // parent; the previous picture is disposed first, keeping a single preview.
                     Bitmap picture = new Bitmap(System.Math.Max(ctl.Width, 1), System.Math.Max(ctl.Height, 1));
                     ctl.DrawToBitmap(picture, new Rectangle(Point.Empty, picture.Size));
-                    gbView.Controls.Clear(); gbView.Controls.Add(new PictureBox { Image = picture, Dock = DockStyle.Fill, SizeMode = PictureBoxSizeMode.Zoom });
+                    if (gbView.Controls.Count > 0) { ((PictureBox)gbView.Controls[0]).Image.Dispose(); gbView.Controls[0].Dispose(); }
+                    gbView.Controls.Add(new PictureBox { Image = picture, Dock = DockStyle.Fill, SizeMode = PictureBoxSizeMode.Zoom });
                 }
                 propertyGrid1.SelectedObject = e.Node.Tag;
             }
