@@ -19,12 +19,9 @@ namespace BrabeZa
         public static void BuildWorkItems(this TreeNode root, WorkItem wi)
         {
             root.Tag = wi.WorkItems;
-            // Child work items get a WorkItemTreeNode built from the work item itself; txt is
-            // computed but never used as the label.
+            // Child work items get a WorkItemTreeNode built from the work item itself.
             foreach (KeyValuePair<string, WorkItem> item in wi.WorkItems)
             {
-                string txt = item.Value.GetType().Name + " - " + item.Key;
-
                 WorkItemTreeNode current = new WorkItemTreeNode(item.Value);
                 root.Nodes.Add(current);
                 current.Tag = item.Value;

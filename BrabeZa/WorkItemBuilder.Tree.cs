@@ -136,8 +136,6 @@ namespace BrabeZa
             root.Nodes.Clear();
             foreach (var w in wi.WorkItems)
             {
-
-                string keyName = w.Value.GetType().Name + " - " + w.Key;
                 w.Value.TraceSource = CABTraceSources.tsWorkItem;
 
                 WorkItemTreeNode childWI = new WorkItemTreeNode(w.Value);
