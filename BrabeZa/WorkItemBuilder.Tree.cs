@@ -58,8 +58,8 @@ namespace BrabeZa
                     // The trace source is assigned only the first time a topic is shown.
                     e.Value.TraceSource = CABTraceSources.tsEvent;
                     TreeNode evT = root.Nodes.Add(e.Key);
-                    evT.ImageIndex = 17;
-                    evT.SelectedImageIndex = 17;
+                    evT.ImageIndex = (int)ImageList.Event;
+                    evT.SelectedImageIndex = (int)ImageList.Event;
                     evT.Tag = e.Value;
 
                     BuildPublications(evT, e.Value);
@@ -81,8 +81,8 @@ namespace BrabeZa
         public static void BuildPublications(this TreeNode root, EventTopic ev)
         {
             TreeNode tn = root.Nodes.Add("Publications");
-            tn.ImageIndex = 11;
-            tn.SelectedImageIndex = 11;
+            tn.ImageIndex = (int)ImageList.CloseFolder;
+            tn.SelectedImageIndex = (int)ImageList.CloseFolder;
             FieldInfo fldpubs = typeof(EventTopic).GetField("publications", BindingFlags.NonPublic | BindingFlags.GetField | BindingFlags.Instance);
             IList colPubs = fldpubs.GetValue(ev) as IList;
             foreach (var publication in colPubs)
@@ -105,8 +105,8 @@ namespace BrabeZa
         {
             IList colSubs = null;
             TreeNode tn = root.Nodes.Add("Subscriptions");
-            tn.ImageIndex = 11;
-            tn.SelectedImageIndex = 11;
+            tn.ImageIndex = (int)ImageList.CloseFolder;
+            tn.SelectedImageIndex = (int)ImageList.CloseFolder;
             FieldInfo fldsubs = typeof(EventTopic).GetField("workItemSubscriptions", BindingFlags.NonPublic | BindingFlags.GetField | BindingFlags.Instance);
             if (fldsubs == null) return;
             colSubs = fldsubs.GetValue(ev) as IList;
@@ -263,8 +263,8 @@ namespace BrabeZa
         public static void BuildCommandInfo(this TreeNode root, Command cmd)
         {
             TreeNode cmdh = root.Nodes.Add("Handlers");
-            cmdh.ImageIndex = 11;
-            cmdh.SelectedImageIndex = 11;
+            cmdh.ImageIndex = (int)ImageList.CloseFolder;
+            cmdh.SelectedImageIndex = (int)ImageList.CloseFolder;
             FieldInfo fld = typeof(Command).GetField("ExecuteAction", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.GetField);
             EventHandler eh = fld.GetValue(cmd) as EventHandler;
             // ExecuteAction is null when no handler is attached, leaving Handlers empty.
@@ -283,8 +283,8 @@ namespace BrabeZa
             }
 
             TreeNode cmdi = root.Nodes.Add("Invokers");
-            cmdi.ImageIndex = 11;
-            cmdi.SelectedImageIndex = 11;
+            cmdi.ImageIndex = (int)ImageList.CloseFolder;
+            cmdi.SelectedImageIndex = (int)ImageList.CloseFolder;
             FieldInfo fld1 = typeof(Command).GetField("adapters", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.GetField);
             List<CommandAdapter> colAdapters = fld1.GetValue(cmd) as List<CommandAdapter>;
             foreach (CommandAdapter a in colAdapters)
@@ -331,8 +331,8 @@ namespace BrabeZa
                 root.Nodes.Add(tvNode);
                 tvNode.Tag = item.Value;
                 tvNode.WorkItemTreeNode = root.WorkItemTreeNode;
-                tvNode.ImageIndex = 13;
-                tvNode.SelectedImageIndex = 13;
+                tvNode.ImageIndex = (int)ImageList.WorkSpace;
+                tvNode.SelectedImageIndex = (int)ImageList.WorkSpace;
                 foreach (object val in item.Value.SmartParts)
                 {
                     tvNode.Nodes.Add("SmartPart: " + val.GetType().Name).Tag = val;
@@ -379,8 +379,8 @@ namespace BrabeZa
                 if (IsSingleParent && !Services.ContainsKey(item.Key))
                     Services.Add(item.Key, item.Value);
                 TreeNode tvNode = root.Nodes.Add(item.Key.Name);
-                tvNode.ImageIndex = 3;
-                tvNode.SelectedImageIndex = 3;
+                tvNode.ImageIndex = (int)ImageList.Interface;
+                tvNode.SelectedImageIndex = (int)ImageList.Interface;
                 tvNode.Tag = item.Value;
             }
             if (root.Nodes.Count > 0 && !wiNode.Nodes.Contains(root))
