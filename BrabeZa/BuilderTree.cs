@@ -55,8 +55,8 @@ namespace BrabeZa
                 // PolicyType is a non-public field of BuilderPolicyKey, so it is read by
                 // reflection for each key. Each node is labelled "policy type - implementation
                 // type".
-                FieldInfo strategyType = typeof(BuilderPolicyKey).GetField("PolicyType", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField);
-                var type = strategyType.GetValue(s.Key) as Type;
+                FieldInfo policyTypeField = typeof(BuilderPolicyKey).GetField("PolicyType", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField);
+                var type = policyTypeField.GetValue(s.Key) as Type;
                 var polNode = type.Name + " - " + s.Value.GetType().Name;
                 // The whole key/value pair goes into Tag, so the viewer keeps both the key and the
                 // policy instance.

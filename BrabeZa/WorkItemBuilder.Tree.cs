@@ -214,19 +214,19 @@ namespace BrabeZa
         /// WorkItem node is the next WorkItem node up. The walk goes up until that link is no
         /// longer a WorkItemTreeNode, matching by node text.
         /// </summary>
-        private static bool SearchUpUIExtensionSites(this WorkItemTreeNode root, string cmdKey)
+        private static bool SearchUpUIExtensionSites(this WorkItemTreeNode root, string siteName)
         {
             if (root.Parent != null && root.Parent.Parent != null)
             {
-                WorkItemTreeNode child = root.Parent.Parent as WorkItemTreeNode;
-                if (child != null)
+                WorkItemTreeNode parentNode = root.Parent.Parent as WorkItemTreeNode;
+                if (parentNode != null)
                 {
-                    foreach (TreeNode u in child.UIExtensionSites.Nodes)
+                    foreach (TreeNode u in parentNode.UIExtensionSites.Nodes)
                     {
-                        if (u.Text == cmdKey)
+                        if (u.Text == siteName)
                             return true;
                     }
-                    return SearchUpUIExtensionSites(child, cmdKey);
+                    return SearchUpUIExtensionSites(parentNode, siteName);
                 }
             }
             return false;
@@ -296,15 +296,15 @@ namespace BrabeZa
         {
             if (root.Parent != null && root.Parent.Parent != null)
             {
-                WorkItemTreeNode child = root.Parent.Parent as WorkItemTreeNode;
-                if (child != null)
+                WorkItemTreeNode parentNode = root.Parent.Parent as WorkItemTreeNode;
+                if (parentNode != null)
                 {
-                    foreach (TreeNode u in child.Commands.Nodes)
+                    foreach (TreeNode u in parentNode.Commands.Nodes)
                     {
                         if (u.Text == cmdKey)
                             return true;
                     }
-                    return SearchUpCommand(child, cmdKey);
+                    return SearchUpCommand(parentNode, cmdKey);
                 }
             }
             return false;
@@ -344,19 +344,19 @@ namespace BrabeZa
         /// <summary>
         /// Same upward walk as the others, but over the WorkSpaces category.
         /// </summary>
-        private static bool SearchUpWorkSpaces(this WorkItemTreeNode root, string cmdKey)
+        private static bool SearchUpWorkSpaces(this WorkItemTreeNode root, string keyName)
         {
             if (root.Parent != null && root.Parent.Parent != null)
             {
-                WorkItemTreeNode child = root.Parent.Parent as WorkItemTreeNode;
-                if (child != null)
+                WorkItemTreeNode parentNode = root.Parent.Parent as WorkItemTreeNode;
+                if (parentNode != null)
                 {
-                    foreach (TreeNode u in child.WorkSpaces.Nodes)
+                    foreach (TreeNode u in parentNode.WorkSpaces.Nodes)
                     {
-                        if (u.Text == cmdKey)
+                        if (u.Text == keyName)
                             return true;
                     }
-                    return SearchUpWorkSpaces(child, cmdKey);
+                    return SearchUpWorkSpaces(parentNode, keyName);
                 }
             }
             return false;
@@ -390,15 +390,15 @@ namespace BrabeZa
         {
             if (root.Parent != null && root.Parent.Parent != null)
             {
-                WorkItemTreeNode child = root.Parent.Parent as WorkItemTreeNode;
-                if (child != null)
+                WorkItemTreeNode parentNode = root.Parent.Parent as WorkItemTreeNode;
+                if (parentNode != null)
                 {
-                    foreach (TreeNode u in child.Services.Nodes)
+                    foreach (TreeNode u in parentNode.Services.Nodes)
                     {
                         if (u.Tag == val)
                             return true;
                     }
-                    return SearchUpServices(child, val);
+                    return SearchUpServices(parentNode, val);
                 }
             }
             return false;
@@ -428,19 +428,19 @@ namespace BrabeZa
                 wiNode.Nodes.Add(root);
         }
 
-        private static bool SearchUpStates(this WorkItemTreeNode root, string cmdKey)
+        private static bool SearchUpStates(this WorkItemTreeNode root, string stateKey)
         {
             if (root.Parent != null && root.Parent.Parent != null)
             {
-                WorkItemTreeNode child = root.Parent.Parent as WorkItemTreeNode;
-                if (child != null)
+                WorkItemTreeNode parentNode = root.Parent.Parent as WorkItemTreeNode;
+                if (parentNode != null)
                 {
-                    foreach (TreeNode u in child.States.Nodes)
+                    foreach (TreeNode u in parentNode.States.Nodes)
                     {
-                        if (u.Name == cmdKey)
+                        if (u.Name == stateKey)
                             return true;
                     }
-                    return SearchUpStates(child, cmdKey);
+                    return SearchUpStates(parentNode, stateKey);
                 }
             }
             return false;
